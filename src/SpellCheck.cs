@@ -481,8 +481,8 @@ namespace QuasaVan.Spell
 		public int InsertStringText(ref string str, int cursor, string text)
 		{
 			int strLen = str.Length + text.Length + 1;
-			StringBuilder s = new StringBuilder(strLen);
-			int result = SSCE_InsertStringText(sid, str, strLen, cursor, text);
+			StringBuilder s = new StringBuilder(str, strLen);
+			int result = SSCE_InsertStringText(sid, s, strLen, cursor, text);
 			str = s.ToString();
 			return result;
 		}
@@ -508,7 +508,7 @@ namespace QuasaVan.Spell
 		{
 			// Opens the engine session first, because creating the temporary lexicon below goes
 			// through engine calls.
-			short res = SSCE_OpenSession();
+			short res = sid = SSCE_OpenSession();
 			tempLex = new Lexicon(this, "");
 			// Create already stores the id on success; this assignment also stores a negative
 			// error code when Create fails.
@@ -542,7 +542,7 @@ namespace QuasaVan.Spell
 
 		public int ReplaceStringWord(ref string str, string word)
 		{
-			StringBuilder s = new StringBuilder(str.Length + word.Length + 1);
+			StringBuilder s = new StringBuilder(str, str.Length + word.Length + 1);
 			int result = SSCE_ReplaceStringWord(sid, s, s.Capacity, word);
 			str = s.ToString();
 			return result;
