@@ -41,14 +41,19 @@ namespace QuasaVan.Spell.Tests
 		}
 
 		/// <summary>
-		/// Checks "the cta sat" so that the dialog asks about "cta", answered by pressing button.
+		/// Checks "the cta sat" so that the dialog asks about "cta", and answers it.
 		/// </summary>
-		static int Ask(SpellCheck sc, string button, out string otherWord)
+		static int Ask(SpellCheck sc, Action<FormCorrectWord> answer, out string otherWord)
 		{
 			string errWord;
 			int pos = 0;
-			WhenShown(form => Press(form, button));
+			WhenShown(answer);
 			return sc.CheckString("the cta sat", ref pos, out errWord, out otherWord, SpellCheckResults.Misspelled);
+		}
+
+		static int Ask(SpellCheck sc, string button, out string otherWord)
+		{
+			return Ask(sc, form => Press(form, button), out otherWord);
 		}
 
 		[Fact]
@@ -57,16 +62,13 @@ namespace QuasaVan.Spell.Tests
 			SpellCheck sc = Engine.Open("the", "cat", "act", "sat");
 			string otherWord;
 			string[] items = null;
-			WhenShown(form =>
+			Assert.Equal(2, Ask(sc, form =>
 			{
 				ListBox list = Find<ListBox>(form, "listSuggest");
 				items = list.Items.Cast<string>().ToArray();
 				list.SelectedIndex = 1;
 				Press(form, "btnReplace");
-			});
-			int pos = 0;
-			string errWord;
-			Assert.Equal(2, sc.CheckString("the cta sat", ref pos, out errWord, out otherWord, SpellCheckResults.Misspelled));
+			}, out otherWord));
 			Assert.Equal(new[] { "cat", "sat", "act" }, items);
 			Assert.Equal("sat", otherWord);
 			sc.CloseSession();
@@ -163,17 +165,15 @@ namespace QuasaVan.Spell.Tests
 		public void DoubleClickOnASuggestionReplacesWithIt()
 		{
 			SpellCheck sc = Engine.Open("the", "cat", "sat");
-			WhenShown(form =>
+			string otherWord;
+			Assert.Equal(2, Ask(sc, form =>
 			{
 				ListBox list = Find<ListBox>(form, "listSuggest");
 				list.SelectedIndex = 1;
 				Rectangle item = list.GetItemRectangle(1);
 				Cursor.Position = list.PointToScreen(new Point(item.X + 5, item.Y + item.Height / 2));
 				typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
-			});
-			string errWord, otherWord;
-			int pos = 0;
-			Assert.Equal(2, sc.CheckString("the cta sat", ref pos, out errWord, out otherWord, SpellCheckResults.Misspelled));
+			}, out otherWord));
 			Assert.Equal("sat", otherWord);
 			sc.CloseSession();
 		}
