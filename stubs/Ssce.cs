@@ -831,7 +831,7 @@ namespace QuasaVan.Spell
 			{
 				writer.Write("#LID " + lang + "\n");
 				foreach (KeyValuePair<string, string> entry in entries)
-					writer.Write(entry.Key + (entry.Value.Length > 0 ? "\t" + entry.Value : "") + "\n");
+					writer.Write(Line(entry) + "\n");
 			}
 		}
 
@@ -855,13 +855,22 @@ namespace QuasaVan.Spell
 		}
 
 		/// <summary>
+		/// An entry as a lexicon file and SSCE_GetLex write it: the word, or the word, a TAB, the
+		/// action letter and the other word.
+		/// </summary>
+		static string Line(KeyValuePair<string, string> entry)
+		{
+			return entry.Value.Length > 0 ? entry.Key + "\t" + entry.Value : entry.Key;
+		}
+
+		/// <summary>
 		/// The entries as SSCE_GetLex hands them out, in Encoding.Default.
 		/// </summary>
 		static byte[] Contents(Lex lex)
 		{
 			StringBuilder text = new StringBuilder();
 			foreach (KeyValuePair<string, string> entry in lex.Entries)
-				text.Append(entry.Key).Append(entry.Value.Length > 0 ? "\t" + entry.Value : "").Append('\0');
+				text.Append(Line(entry)).Append('\0');
 			return Encoding.Default.GetBytes(text.Append('\0').ToString());
 		}
 
