@@ -133,8 +133,8 @@ namespace QuasaVan.Spell
 			{
 				LexWord lw = new LexWord();
 
-				// find the tab character
-				if((tab = Array.IndexOf(buf, (byte)9, start)) >= 0)
+				// find the tab character within this entry, before its NUL
+				if((tab = Array.IndexOf(buf, (byte)9, start, Array.IndexOf(buf, (byte)0, start) - start)) >= 0)
 				{
 					lw.Word = encoding.GetString(buf, start, tab - start);
 					start = tab + 1;
