@@ -389,9 +389,9 @@ namespace QuasaVan.Spell
 		public int InsertStringText(ref string str, int cursor, string text)
 		{
 			int strBfrSize = str.Length + text.Length + 1;
-			StringBuilder strBfr = new StringBuilder(strBfrSize);
+			StringBuilder strBfr = new StringBuilder(str, strBfrSize);
 
-			int result = Ssce.SSCE_InsertStringText(sid, str, strBfrSize, cursor, text);
+			int result = Ssce.SSCE_InsertStringText(sid, strBfr, strBfrSize, cursor, text);
 
 			str = strBfr.ToString();
 
@@ -425,7 +425,7 @@ namespace QuasaVan.Spell
 		/// </summary>
 		public int OpenSession()
 		{
-			short ret = Ssce.SSCE_OpenSession();
+			short ret = sid = Ssce.SSCE_OpenSession();
 
 			// open Temporary dictionary
 			tempLex = new Lexicon ( this, "" );
@@ -458,7 +458,7 @@ namespace QuasaVan.Spell
 
 		public int ReplaceStringWord(ref string str, string word)
 		{
-			StringBuilder strBfr = new StringBuilder(str.Length + word.Length + 1);
+			StringBuilder strBfr = new StringBuilder(str, str.Length + word.Length + 1);
 
 			int result = Ssce.SSCE_ReplaceStringWord(sid, strBfr, strBfr.Capacity, word);
 
