@@ -10,6 +10,8 @@ namespace QuasaVan.Spell.Tests
 		[Fact]
 		public void SessionOpensTheLexiconsThatTheSettingsAndTheListName()
 		{
+			// A session already open, whose main lexicon holds "yak": each SpellCheck keeps to its own.
+			SpellCheck first = Engine.Open("yak");
 			string dir = Engine.NewFolder();
 			File.WriteAllLines(Path.Combine(dir, "a.tlx"), new[] { "cat" });
 			File.WriteAllLines(Path.Combine(dir, "b.tlx"), new[] { "#LID 1234", "dog" });
@@ -42,6 +44,7 @@ namespace QuasaVan.Spell.Tests
 			Assert.True(sc.OpenSession(new ArrayList { extra }) < 0);
 			sc.CloseSession();
 			sc.SetUserLexFiles("");
+			first.CloseSession();
 		}
 
 		[Fact]
