@@ -612,7 +612,7 @@ namespace QuasaVan.Spell
 			if (Suggest(word, depth, out suggestions, out scores, ref count) < 0) return false;
 
 			// If no suggestions, make substitute word the suggestion
-			if (suggestions.Length == 0)
+			if (suggestions == null || suggestions.Length == 0)
 			{
 				// With no suggestions the list holds the substitute word alone, even when that
 				// word is empty, so the dialog never gets an empty list.

@@ -703,7 +703,7 @@ namespace QuasaVan.Spell
 
 			// With no suggestions, the list holds only the engine's replacement, which may be an
 			// empty string.
-			if (suggestions.Length == 0)
+			if (suggestions == null || suggestions.Length == 0)
 				suggestions = new string[] {otherWord};
 			else if (!otherWord.Equals(""))
 			{
