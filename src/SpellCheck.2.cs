@@ -194,6 +194,7 @@ namespace QuasaVan.Spell
 
 			// Show the results dialog
 			if ( UserCorrectSpelling ( word, ref otherWord, "", out bool fCancel ) ) return (int) SpellCheckResults.Misspelled;
+			if ( fCancel ) return (int) SpellCheckResults.BlockEnd;
 			return (int) SpellCheckResults.OK;			// user presses ignore
 		}
 

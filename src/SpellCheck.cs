@@ -258,9 +258,9 @@ namespace QuasaVan.Spell
 		}
 
 		/// <summary>
-		/// On a flagged result, this returns 1 if the user accepted a correction and 0 if they
-		/// ignored or cancelled. These two cases are not told apart here, and the codes differ from
-		/// the CheckString overload.
+		/// On a flagged result, this returns 1 if the user accepted a correction, 64 if they
+		/// cancelled and 0 if they ignored. The accepted code differs from the CheckString
+		/// overload's 2.
 		/// </summary>
 		public int CheckWord(string word, out string otherWord, SpellCheckResults errorFlags)
 		{
@@ -275,6 +275,8 @@ namespace QuasaVan.Spell
 				// Error type is one the user cares about = ask user how to proceed
 				if (UserCorrectSpelling(word, ref otherWord, "", out fCancel))
 					return 1;
+				else if (fCancel)
+					return 64;
 				else
 					return 0;
 			}
