@@ -656,6 +656,9 @@ namespace QuasaVan.Spell
 			// The position is saved after every showing, so the next dialog reopens where the user
 			// left this one.
 			formCorrectWordLocation = dlg.Location;
+			// The form is disposed of once its position and replacement are read.
+			string dlgReplaceWord = dlg.ReplaceWord;
+			dlg.Dispose();
 
 			// Cancel pressed
 			if (res == DialogResult.Cancel)
@@ -673,7 +676,7 @@ namespace QuasaVan.Spell
 			// Okay pressed
 			else if (res == DialogResult.OK)
 			{
-				replaceWord = dlg.ReplaceWord;
+				replaceWord = dlgReplaceWord;
 			}
 
 			// Any result other than Cancel, Ignore or OK also counts as accepted, with replaceWord

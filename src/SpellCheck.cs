@@ -734,6 +734,9 @@ namespace QuasaVan.Spell
 
 			// Save last position
 			formCorrectWordLocation = d.Location;
+			// The form is disposed of once its position and replacement are read.
+			string dlgReplaceWord = d.ReplaceWord;
+			d.Dispose();
 
 			// Cancel and Ignore both return false, and only Cancel sets fCancel. OK copies the
 			// dialog's ReplaceWord. Any other dialog result returns true with replaceWord left
@@ -746,7 +749,7 @@ namespace QuasaVan.Spell
 			else if (result == DialogResult.Ignore)
 				return false;
 			else if (result == DialogResult.OK)
-				replaceWord = d.ReplaceWord;
+				replaceWord = dlgReplaceWord;
 
 			return true;
 		}
