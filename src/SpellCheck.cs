@@ -92,86 +92,86 @@ namespace QuasaVan.Spell
 		}
 
 		/// <summary>
-		/// Maps an engine result to a user decision. It returns 2 when a replacement was accepted
-		/// and is now in otherWord, 64 when the user cancelled, and 0 when the word was ignored.
-		/// Bits are tested in the order 1, 4, 128, 8, 16, 32, and the first match decides the
-		/// title.
+		/// Maps an engine result to a user decision. It returns AutoChange when a replacement was
+		/// accepted and is now in otherWord, BlockEnd when the user cancelled, and OK when the word
+		/// was ignored. Flags are tested in the order Misspelled, ConditionalChange, DoubleWord,
+		/// Uncapped, MixedCase, MixedDigits, and the first match decides the title.
 		/// </summary>
 		public int AskUserForCorrection(int result, string errWord, ref string otherWord, out bool fCancel)
 		{
-			// When bit 1 comes with any other masked bit, the result is reduced to the mask.
-			// Because the mask is even, this clears bit 1, and the more specific branch below is
-			// chosen.
-			if  ((result & 1) == 1 &&
-				 (result & 134217726) != 0)
+			// When Misspelled comes with any other masked bit, the result is reduced to the mask.
+			// Because the mask is even, this clears Misspelled, and the more specific branch below
+			// is chosen.
+			if ((result & (int) SpellCheckResults.Misspelled) == (int) SpellCheckResults.Misspelled &&
+				(result & 0x7FFFFFE) != 0)
 			{
 				// Mask off upper part because they are warnings not errors
-				result &= 134217726;
+				result &= 0x7FFFFFE;
 			}
 
 			// The out parameter must be assigned before the fall-through return, which never
 			// reaches the dialog.
 			fCancel = false;
 
-			if ((result & 1) != 0) 
+			if ((result & (int) SpellCheckResults.Misspelled) != 0) 
 			{
 				// Misspelled word (ignored, or simple correction suggested)
 				if (UserCorrectSpelling(errWord, ref otherWord, "", out fCancel))
-					return 2;
+					return (int) SpellCheckResults.AutoChange;
 				else if (fCancel)
-					return 64;
+					return (int) SpellCheckResults.BlockEnd;
 				else
-					return 0;
+					return (int) SpellCheckResults.OK;
 			}
-			else if ((result & 4) != 0)
+			else if ((result & (int) SpellCheckResults.ConditionalChange) != 0)
 			{
 				// Misspelled word with otherWord required as replacement
 				if (UserCorrectSpelling(errWord, ref otherWord, STR_CONDITIONALCHANGE_TITLE, out fCancel))
-					return 2;
+					return (int) SpellCheckResults.AutoChange;
 				else if (fCancel)
-					return 64;
+					return (int) SpellCheckResults.BlockEnd;
 				else
-					return 0;
+					return (int) SpellCheckResults.OK;
 			}
-			else if ((result & 128) != 0)
+			else if ((result & (int) SpellCheckResults.DoubleWord) != 0)
 			{
 				// Doubled word found
 				if (UserCorrectSpelling(errWord, ref otherWord, STR_DOUBLEDWORD_TITLE, out fCancel))
-					return 2;
+					return (int) SpellCheckResults.AutoChange;
 				else if (fCancel)
-					return 64;
+					return (int) SpellCheckResults.BlockEnd;
 				else
-					return 0;
+					return (int) SpellCheckResults.OK;
 			}
-			else if ((result & 8) != 0)
+			else if ((result & (int) SpellCheckResults.Uncapped) != 0)
 			{
 				// Uncapped word found
 				if (UserCorrectSpelling(errWord, ref otherWord, STR_UNCAPPEDWORD_TITLE, out fCancel))
-					return 2;
+					return (int) SpellCheckResults.AutoChange;
 				else if (fCancel)
-					return 64;
+					return (int) SpellCheckResults.BlockEnd;
 				else
-					return 0;
+					return (int) SpellCheckResults.OK;
 			}
-			else if ((result & 16) != 0)
+			else if ((result & (int) SpellCheckResults.MixedCase) != 0)
 			{
 				// Mixed case word found
 				if (UserCorrectSpelling(errWord, ref otherWord, STR_MIXEDCASE_TITLE, out fCancel))
-					return 2;
+					return (int) SpellCheckResults.AutoChange;
 				else if (fCancel)
-					return 64;
+					return (int) SpellCheckResults.BlockEnd;
 				else
-					return 0;
+					return (int) SpellCheckResults.OK;
 			}
-			else if ((result & 32) != 0)
+			else if ((result & (int) SpellCheckResults.MixedDigits) != 0)
 			{
 				// Mixed digits found in word
 				if (UserCorrectSpelling(errWord, ref otherWord, STR_MIXEDDIGITS_TITLE, out fCancel))
-					return 2;
+					return (int) SpellCheckResults.AutoChange;
 				else if (fCancel)
-					return 64;
+					return (int) SpellCheckResults.BlockEnd;
 				else
-					return 0;
+					return (int) SpellCheckResults.OK;
 			}
 
 			// Reached only when none of the six tested bits is set; the engine code is returned
@@ -219,10 +219,10 @@ namespace QuasaVan.Spell
 		}
 
 		/// <summary>
-		/// When the result shares a bit with errorFlags, the dialog is shown and the 0/2/64 code
-		/// from AskUserForCorrection replaces the engine result. The accepted replacement reaches
-		/// the caller through otherWord. The cancel flag itself is discarded, so a cancel is
-		/// visible only as 64.
+		/// When the result shares a bit with errorFlags, the dialog is shown and the OK, AutoChange
+		/// or BlockEnd code from AskUserForCorrection replaces the engine result. The accepted
+		/// replacement reaches the caller through otherWord. The cancel flag itself is discarded,
+		/// so a cancel is visible only as BlockEnd.
 		/// </summary>
 		public int CheckString(string str, ref int pos, out string errWord, out string otherWord, SpellCheckResults errorFlags)
 		{
@@ -258,9 +258,9 @@ namespace QuasaVan.Spell
 		}
 
 		/// <summary>
-		/// On a flagged result, this returns 1 if the user accepted a correction, 64 if they
-		/// cancelled and 0 if they ignored. The accepted code differs from the CheckString
-		/// overload's 2.
+		/// On a flagged result, this returns Misspelled if the user accepted a correction, BlockEnd
+		/// if they cancelled and OK if they ignored. The accepted code differs from the CheckString
+		/// overload's AutoChange.
 		/// </summary>
 		public int CheckWord(string word, out string otherWord, SpellCheckResults errorFlags)
 		{
@@ -274,11 +274,11 @@ namespace QuasaVan.Spell
 			{
 				// Error type is one the user cares about = ask user how to proceed
 				if (UserCorrectSpelling(word, ref otherWord, "", out fCancel))
-					return 1;
+					return (int) SpellCheckResults.Misspelled;
 				else if (fCancel)
-					return 64;
+					return (int) SpellCheckResults.BlockEnd;
 				else
-					return 0;
+					return (int) SpellCheckResults.OK;
 			}
 			else
 				return result;
