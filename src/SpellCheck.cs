@@ -301,8 +301,7 @@ namespace QuasaVan.Spell
 
 		public int CloseSession()
 		{
-			short res = SSCE_CloseSession(sid);
-			return res;
+			return SSCE_CloseSession(sid);
 		}
 		public int CompressLexAbort()
 		{
@@ -417,8 +416,7 @@ namespace QuasaVan.Spell
 			blkSize = 0;
 			curpos = 0;
 			wordCount = 0;
-			int result = SSCE_GetBlockInfo(sid, (short) blkId, ref textLen, ref blkSize, ref curpos, ref wordCount);
-			return result;
+			return SSCE_GetBlockInfo(sid, (short) blkId, ref textLen, ref blkSize, ref curpos, ref wordCount);
 		}
 
 		public int GetBlockWord(int blkId, out string word)
@@ -442,8 +440,7 @@ namespace QuasaVan.Spell
 		public int GetLex(int lexId, out byte[] lexBfr, int lexBfrSize)
 		{
 			lexBfr = new byte[lexBfrSize];
-			int result = SSCE_GetLex(sid, (short) lexId, lexBfr, lexBfrSize);
-			return result;
+			return SSCE_GetLex(sid, (short) lexId, lexBfr, lexBfrSize);
 		}
 
 		/// <summary>
@@ -453,8 +450,8 @@ namespace QuasaVan.Spell
 		{
 			// The engine reports format and language as shorts, which are widened into the int ref
 			// parameters.
-			short lexFormat = (short) 0;
-			short lexLangCode = (short) 0;
+			short lexFormat = 0;
+			short lexLangCode = 0;
 			int result = SSCE_GetLexInfo(sid, (short) lexId, ref size, ref lexFormat, ref lexLangCode);
 			format = lexFormat;
 			langCode = lexLangCode;
@@ -621,7 +618,7 @@ namespace QuasaVan.Spell
 			int pos = 0;
 			int nextpos = 0;
 			// Filtering is relative to the first score returned.
-			int topScore = (int) s[0];
+			int topScore = s[0];
 
 			// The walk ends at an empty entry, at a missing terminator, or at the first suggestion
 			// failing a score test, and later suggestions are never examined. With scores 95, 90,
@@ -632,7 +629,7 @@ namespace QuasaVan.Spell
 				if ((nextpos = Array.IndexOf(bfr, (byte) 0, pos)) < 0)
 					break;
 
-				if ((int) s[count] < minScore || topScore - (int) s[count] > maxScoreDiff)
+				if (s[count] < minScore || topScore - s[count] > maxScoreDiff)
 					break;
 
 				s1[count++] = encoding.GetString(bfr, pos, nextpos - pos);
@@ -644,7 +641,7 @@ namespace QuasaVan.Spell
 			Array.Copy(s1, suggestions, count);
 			scores = new int[count];
 			for (int i = 0; i < count; i++)
-				scores[i] = (int) s[i];
+				scores[i] = s[i];
 
 			return result;
 		}
@@ -868,8 +865,7 @@ namespace QuasaVan.Spell
 		/// </summary>
 		public int Close()
 		{
-			int res = sc.CloseLex(id);
-			return res;
+			return sc.CloseLex(id);
 		}
 
 		/// <summary>
@@ -906,8 +902,7 @@ namespace QuasaVan.Spell
 			int langCode = 0;
 			GetInfo(out size, out isText, out langCode);
 
-			// This array is replaced by the one GetLex allocates with the same size.
-			byte[] bfr = new byte[size];
+			byte[] bfr;
 			if (sc.GetLex(id, out bfr, size) < 0)
 			{
 				return null;
