@@ -187,15 +187,15 @@ namespace QuasaVan.Spell
 		{
 			// The output words are capped by 81-character buffers, and the same size is passed to
 			// the engine as their length limit.
-			short errWordLen = 81;
-			short otherWordLen = 81;
-			StringBuilder e = new StringBuilder(81);
-			StringBuilder o = new StringBuilder(81);
+			short errBfrSize = 81;
+			short otherBfrSize = 81;
+			StringBuilder errBfr = new StringBuilder(81);
+			StringBuilder otherBfr = new StringBuilder(81);
 
-			int result = SSCE_CheckBlock(sid, (short) blkId, e, errWordLen, o, otherWordLen);
+			int result = SSCE_CheckBlock(sid, (short) blkId, errBfr, errBfrSize, otherBfr, otherBfrSize);
 
-			errWord = e.ToString();
-			otherWord = o.ToString();
+			errWord = errBfr.ToString();
+			otherWord = otherBfr.ToString();
 
 			return result;
 		}
@@ -205,15 +205,15 @@ namespace QuasaVan.Spell
 		/// </summary>
 		public int CheckString(string str, ref int pos, out string errWord, out string otherWord)
 		{
-			short errWordLen = 81;
-			short otherWordLen = 81;
-			StringBuilder e = new StringBuilder(81);
-			StringBuilder o = new StringBuilder(81);
+			short errBfrSize = 81;
+			short otherBfrSize = 81;
+			StringBuilder errBfr = new StringBuilder(81);
+			StringBuilder otherBfr = new StringBuilder(81);
 
-			int result = SSCE_CheckString(sid, str, ref pos, e, errWordLen, o, otherWordLen);
+			int result = SSCE_CheckString(sid, str, ref pos, errBfr, errBfrSize, otherBfr, otherBfrSize);
 
-			errWord = e.ToString();
-			otherWord = o.ToString();
+			errWord = errBfr.ToString();
+			otherWord = otherBfr.ToString();
 
 			return result;
 		}
@@ -226,15 +226,15 @@ namespace QuasaVan.Spell
 		/// </summary>
 		public int CheckString(string str, ref int pos, out string errWord, out string otherWord, SpellCheckResults errorFlags)
 		{
-			short errWordLen = 81;
-			short otherWordLen = 81;
-			StringBuilder e = new StringBuilder(81);
-			StringBuilder o = new StringBuilder(81);
+			short errBfrSize = 81;
+			short otherBfrSize = 81;
+			StringBuilder errBfr = new StringBuilder(81);
+			StringBuilder otherBfr = new StringBuilder(81);
 
-			int result = SSCE_CheckString(sid, str, ref pos, e, errWordLen, o, otherWordLen);
+			int result = SSCE_CheckString(sid, str, ref pos, errBfr, errBfrSize, otherBfr, otherBfrSize);
 
-			errWord = e.ToString();
-			otherWord = o.ToString();
+			errWord = errBfr.ToString();
+			otherWord = otherBfr.ToString();
 
 			// For example, a result of 0 never prompts, whatever flags are given.
 			if (((int) errorFlags & result) != 0)
@@ -250,10 +250,10 @@ namespace QuasaVan.Spell
 
 		public int CheckWord(string word, out string otherWord)
 		{
-			short otherWordLen = 81;
-			StringBuilder o = new StringBuilder(81);
-			int result = SSCE_CheckWord(sid, word, o, otherWordLen);
-			otherWord = o.ToString();
+			short otherBfrSize = 81;
+			StringBuilder otherBfr = new StringBuilder(81);
+			int result = SSCE_CheckWord(sid, word, otherBfr, otherBfrSize);
+			otherWord = otherBfr.ToString();
 			return result;
 		}
 
@@ -265,10 +265,10 @@ namespace QuasaVan.Spell
 		public int CheckWord(string word, out string otherWord, SpellCheckResults errorFlags)
 		{
 			bool fCancel = false;
-			short otherWordLen = 81;
-			StringBuilder o = new StringBuilder(81);
-			int result = SSCE_CheckWord(sid, word, o, otherWordLen);
-			otherWord = o.ToString();
+			short otherBfrSize = 81;
+			StringBuilder otherBfr = new StringBuilder(81);
+			int result = SSCE_CheckWord(sid, word, otherBfr, otherBfrSize);
+			otherWord = otherBfr.ToString();
 
 			if (((int) errorFlags & result) != 0)
 			{
@@ -352,10 +352,10 @@ namespace QuasaVan.Spell
 		/// </summary>
 		public int DelBlockWord(int blkId, out string delText)
 		{
-			short delTextLen = 81;
-			StringBuilder d = new StringBuilder(81);
-			int result = SSCE_DelBlockWord(sid, (short) blkId, d, delTextLen);
-			delText = d.ToString();
+			short delBfrSize = 81;
+			StringBuilder delBfr = new StringBuilder(81);
+			int result = SSCE_DelBlockWord(sid, (short) blkId, delBfr, delBfrSize);
+			delText = delBfr.ToString();
 			return result;
 		}
 
@@ -378,19 +378,19 @@ namespace QuasaVan.Spell
 
 		public int DelBlockWord(string str, int pos, out string delText)
 		{
-			short delTextLen = 81;
-			StringBuilder d = new StringBuilder(81);
-			int result = SSCE_DelBlockWord(sid, str, pos, d, delTextLen);
-			delText = d.ToString();
+			short delBfrSize = 81;
+			StringBuilder delBfr = new StringBuilder(81);
+			int result = SSCE_DelBlockWord(sid, str, pos, delBfr, delBfrSize);
+			delText = delBfr.ToString();
 			return result;
 		}
 
 		public int FindLexWord(int lexId, string word, out string otherWord)
 		{
-			short otherWordLen = 81;
-			StringBuilder o = new StringBuilder(81);
-			int result = SSCE_FindLexWord(sid, (short) lexId, word, o, otherWordLen);
-			otherWord = o.ToString();
+			short otherBfrSize = 81;
+			StringBuilder otherBfr = new StringBuilder(81);
+			int result = SSCE_FindLexWord(sid, (short) lexId, word, otherBfr, otherBfrSize);
+			otherWord = otherBfr.ToString();
 			return result;
 		}
 
@@ -400,9 +400,9 @@ namespace QuasaVan.Spell
 		/// </summary>
 		public int GetBlock(int blkId, out string text, int textLen)
 		{
-			StringBuilder t = new StringBuilder(textLen);
-			int result = SSCE_GetBlock(sid, (short) blkId, t, textLen);
-			text = t.ToString();
+			StringBuilder textBfr = new StringBuilder(textLen);
+			int result = SSCE_GetBlock(sid, (short) blkId, textBfr, textLen);
+			text = textBfr.ToString();
 			return result;
 		}
 
@@ -421,10 +421,10 @@ namespace QuasaVan.Spell
 
 		public int GetBlockWord(int blkId, out string word)
 		{
-			short wordLen = 81;
-			StringBuilder w = new StringBuilder(81);
-			int result = SSCE_GetBlockWord(sid, (short) blkId, w, wordLen);
-			word = w.ToString();
+			short wordBfrSize = 81;
+			StringBuilder wordBfr = new StringBuilder(81);
+			int result = SSCE_GetBlockWord(sid, (short) blkId, wordBfr, wordBfrSize);
+			word = wordBfr.ToString();
 			return result;
 		}
 
@@ -465,10 +465,10 @@ namespace QuasaVan.Spell
 
 		public int GetStringWord(string str, int cursor, out string word)
 		{
-			short wordLen = 81;
-			StringBuilder w = new StringBuilder(81);
-			int result = SSCE_GetStringWord(sid, str, cursor, w, wordLen);
-			word = w.ToString();
+			short wordBfrSize = 81;
+			StringBuilder wordBfr = new StringBuilder(81);
+			int result = SSCE_GetStringWord(sid, str, cursor, wordBfr, wordBfrSize);
+			word = wordBfr.ToString();
 			return result;
 		}
 
@@ -479,10 +479,10 @@ namespace QuasaVan.Spell
 
 		public int InsertStringText(ref string str, int cursor, string text)
 		{
-			int strLen = str.Length + text.Length + 1;
-			StringBuilder s = new StringBuilder(str, strLen);
-			int result = SSCE_InsertStringText(sid, s, strLen, cursor, text);
-			str = s.ToString();
+			int strBfrSize = str.Length + text.Length + 1;
+			StringBuilder strBfr = new StringBuilder(str, strBfrSize);
+			int result = SSCE_InsertStringText(sid, strBfr, strBfrSize, cursor, text);
+			str = strBfr.ToString();
 			return result;
 		}
 
@@ -541,9 +541,9 @@ namespace QuasaVan.Spell
 
 		public int ReplaceStringWord(ref string str, string word)
 		{
-			StringBuilder s = new StringBuilder(str, str.Length + word.Length + 1);
-			int result = SSCE_ReplaceStringWord(sid, s, s.Capacity, word);
-			str = s.ToString();
+			StringBuilder strBfr = new StringBuilder(str, str.Length + word.Length + 1);
+			int result = SSCE_ReplaceStringWord(sid, strBfr, strBfr.Capacity, word);
+			str = strBfr.ToString();
 			return result;
 		}
 
@@ -592,16 +592,16 @@ namespace QuasaVan.Spell
 		public int Suggest(string word, int depth, out string[] suggestions, out int[] scores, ref int count)
 		{
 			// count is both the number requested and, on return, the number kept. The buffer
-			// reserves 80 bytes per suggestion, and scores go into s in step with the
+			// reserves 80 bytes per suggestion, and scores go into scoreBfr in step with the
 			// zero-terminated strings parsed below.
-			short[] s = new short[count];
-			byte[] bfr = new byte[count * 80];
+			short[] scoreBfr = new short[count];
+			byte[] suggestBfr = new byte[count * 80];
 			// Depths outside 0 to 100 become 50; UserCorrectSpelling passes -1 to get that
 			// default.
 			if (depth < 0 || depth > 100)
 				depth = 50;
 
-			int result = SSCE_Suggest(sid, word, (short) depth, bfr, bfr.Length, s, (short) s.Length);
+			int result = SSCE_Suggest(sid, word, (short) depth, suggestBfr, suggestBfr.Length, scoreBfr, (short) scoreBfr.Length);
 
 			// Requesting zero suggestions yields null arrays rather than empty ones.
 			if (count == 0)
@@ -612,36 +612,36 @@ namespace QuasaVan.Spell
 			}
 
 			Encoding encoding = Encoding.Default;
-			string[] s1 = new string[count];
+			string[] words = new string[count];
 			count = 0;
 
 			int pos = 0;
 			int nextpos = 0;
 			// Filtering is relative to the first score returned.
-			int topScore = s[0];
+			int topScore = scoreBfr[0];
 
 			// The walk ends at an empty entry, at a missing terminator, or at the first suggestion
 			// failing a score test, and later suggestions are never examined. With scores 95, 90,
 			// 40, minScore 0 and maxScoreDiff 50, it keeps 95 and 90 and stops at 40 because 95 -
 			// 40 = 55 > 50.
-			while (bfr[pos] != 0)
+			while (suggestBfr[pos] != 0)
 			{
-				if ((nextpos = Array.IndexOf(bfr, (byte) 0, pos)) < 0)
+				if ((nextpos = Array.IndexOf(suggestBfr, (byte) 0, pos)) < 0)
 					break;
 
-				if (s[count] < minScore || topScore - s[count] > maxScoreDiff)
+				if (scoreBfr[count] < minScore || topScore - scoreBfr[count] > maxScoreDiff)
 					break;
 
-				s1[count++] = encoding.GetString(bfr, pos, nextpos - pos);
+				words[count++] = encoding.GetString(suggestBfr, pos, nextpos - pos);
 				pos = nextpos + 1;
 			}
 
 			// Trims the working arrays to the kept count.
 			suggestions = new string[count];
-			Array.Copy(s1, suggestions, count);
+			Array.Copy(words, suggestions, count);
 			scores = new int[count];
 			for (int i = 0; i < count; i++)
-				scores[i] = s[i];
+				scores[i] = scoreBfr[i];
 
 			return result;
 		}
@@ -654,9 +654,9 @@ namespace QuasaVan.Spell
 		public string Version()
 		{
 			// The version text is capped by a 20-character buffer.
-			StringBuilder v = new StringBuilder(20);
-			SSCE_Version(v, 20);
-			return v.ToString();
+			StringBuilder bfr = new StringBuilder(20);
+			SSCE_Version(bfr, 20);
+			return bfr.ToString();
 		}
 
 		public void SetMainLexFiles(string files)
@@ -706,34 +706,34 @@ namespace QuasaVan.Spell
 				suggestions = new string[] {otherWord};
 			else if (!otherWord.Equals(""))
 			{
-				string[] suggestions1 = new string[suggestions.Length + 1];
-				suggestions1[0] = otherWord;
-				Array.Copy(suggestions, 0, suggestions1, 1, suggestions.Length);
-				suggestions = suggestions1;
+				string[] allSuggestions = new string[suggestions.Length + 1];
+				allSuggestions[0] = otherWord;
+				Array.Copy(suggestions, 0, allSuggestions, 1, suggestions.Length);
+				suggestions = allSuggestions;
 			}
 
-			FormCorrectWord d = new FormCorrectWord();
+			FormCorrectWord dlg = new FormCorrectWord();
 			// (-1, -1) means the dialog has not been shown yet, so the form keeps its default
 			// start position.
 			if (formCorrectWordLocation.X != -1 || formCorrectWordLocation.Y != -1) 
 			{
-				d.Location = formCorrectWordLocation;
-				d.StartPosition = FormStartPosition.Manual;
+				dlg.Location = formCorrectWordLocation;
+				dlg.StartPosition = FormStartPosition.Manual;
 			}
 
-			d.Suggestions = suggestions;
-			d.ErrorWord = errWord;
-			d.TempLexicon = tempLex;
-			d.UserLexicon = userLex;
+			dlg.Suggestions = suggestions;
+			dlg.ErrorWord = errWord;
+			dlg.TempLexicon = tempLex;
+			dlg.UserLexicon = userLex;
 			if (!dlgTitle.Equals(""))
-				d.Text = dlgTitle;
-			DialogResult result = Methods.ShowDialog(d, skin);
+				dlg.Text = dlgTitle;
+			DialogResult result = Methods.ShowDialog(dlg, skin);
 
 			// Save last position
-			formCorrectWordLocation = d.Location;
+			formCorrectWordLocation = dlg.Location;
 			// The form is disposed of once its position and replacement are read.
-			string dlgReplaceWord = d.ReplaceWord;
-			d.Dispose();
+			string dlgReplaceWord = dlg.ReplaceWord;
+			dlg.Dispose();
 
 			// Cancel and Ignore both return false, and only Cancel sets fCancel. OK copies the
 			// dialog's ReplaceWord. Any other dialog result returns true with replaceWord left
