@@ -63,9 +63,7 @@ namespace QuasaVan.Spell
 
 		public int Close()
 		{
-			int j = sc.CloseLex(this.id);
-
-			return j;
+			return sc.CloseLex(this.id);
 		}
 
 
@@ -76,17 +74,17 @@ namespace QuasaVan.Spell
 		{
 			// A negative result is an error code, and id and the other fields are then left
 			// unchanged.
-			int j = sc.CreateLex(this.Name, this.LangCode);
-			if(j >= 0)
+			int res = sc.CreateLex(this.Name, this.LangCode);
+			if(res >= 0)
 			{
-				this.id = j;
+				this.id = res;
 				int size = 0;
 				// Reads back the size, text flag and language that the new handle reports,
 				// replacing the requested LangCode.
 				this.GetInfo(out size, out this.IsText, out this.LangCode);
 			}
 
-			return j;
+			return res;
 		}
 
 		public int Delete(string word)
@@ -113,14 +111,14 @@ namespace QuasaVan.Spell
 			int lang = 0;
 			this.GetInfo(out size, out isText, out lang);
 
-			byte[] buf = new byte[size];
+			byte[] buf;
 
 			if(sc.GetLex(this.id, out buf, size) < 0)
 			{
 				return null;
 			}
 
-			ArrayList al = new ArrayList(1000);
+			ArrayList lexWords = new ArrayList(1000);
 			System.Text.Encoding encoding = System.Text.Encoding.Default;
 
 			int start = 0;
@@ -134,7 +132,7 @@ namespace QuasaVan.Spell
 				LexWord lw = new LexWord();
 
 				// find the tab character within this entry, before its NUL
-				if((tab = Array.IndexOf(buf, (byte)9, start, Array.IndexOf(buf, (byte)0, start) - start)) >= 0)
+				if((tab = Array.IndexOf(buf, (byte)'\t', start, Array.IndexOf(buf, (byte)0, start) - start)) >= 0)
 				{
 					lw.Word = encoding.GetString(buf, start, tab - start);
 					start = tab + 1;
@@ -187,13 +185,13 @@ namespace QuasaVan.Spell
 					start = tab + 1;
 				}
 
-				al.Add(lw);
+				lexWords.Add(lw);
 			}
 
-			if(al.Count > 0)
+			if(lexWords.Count > 0)
 			{
-				LexWord[] ret = new LexWord[al.Count];
-				al.CopyTo(ret);
+				LexWord[] ret = new LexWord[lexWords.Count];
+				lexWords.CopyTo(ret);
 				return ret;
 			}
 
@@ -203,15 +201,15 @@ namespace QuasaVan.Spell
 
 		public int GetInfo(out int size, out bool isText, out int lang)
 		{
-			int it = 0;
+			int fmt = 0;
 			size = 0;
 			lang = 0;
 
-			// The text flag comes back as an int, and only 1 counts as text.
-			int j = sc.GetLexInfo(this.id, ref size, ref it, ref lang);
+			// The format comes back as an int, and only 1 counts as text.
+			int res = sc.GetLexInfo(this.id, ref size, ref fmt, ref lang);
 
-			isText = (it == 1);
-			return j;
+			isText = (fmt == 1);
+			return res;
 		}
 
 		/// <summary>
@@ -219,20 +217,20 @@ namespace QuasaVan.Spell
 		/// </summary>
 		public int Open()
 		{
-			int j = sc.OpenLex(this.Name);
-			if(j >= 0)
+			int res = sc.OpenLex(this.Name);
+			if(res >= 0)
 			{
-				this.id = j;
+				this.id = res;
 				int size = 0;
-				int it = 0;
+				int lexFormat = 0;
 				// If the info call fails, LangCode and IsText keep their earlier values even
 				// though id is set.
-				if(sc.GetLexInfo(this.id, ref size, ref it, ref this.LangCode) >= 0)
+				if(sc.GetLexInfo(this.id, ref size, ref lexFormat, ref this.LangCode) >= 0)
 				{
-					this.IsText = (it == 1);
+					this.IsText = (lexFormat == 1);
 				}
 			}
-			return j;
+			return res;
 		}
 
 		public int	Sync()

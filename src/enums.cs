@@ -80,16 +80,16 @@ namespace QuasaVan.Spell
 		/// </summary>
 		None						= 0,					// None of the following:
 
-		AutoChange					= (int)'a',				// Automatically change occurrences of specified word
+		AutoChange					= 'a',					// Automatically change occurrences of specified word
 															// (correcting)
-		AutoChangePreserveCase		= (int)'A',				// As 'a' but match case of occurrence if possible
+		AutoChangePreserveCase		= 'A',					// As 'a' but match case of occurrence if possible
 
-		ConditionalChange			= (int)'c',				// Automatically changes a specified word
+		ConditionalChange			= 'c',					// Automatically changes a specified word
 															// (correctly spelled correctly) after asking for confirmation from the user
-		ConditionalChangePreserveCase = (int)'C',			// As 'c' but match case of occurrence if possible
+		ConditionalChangePreserveCase = 'C',				// As 'c' but match case of occurrence if possible
 
-		Exclude						= (int)'e',				// Consider as misspelled
+		Exclude						= 'e',					// Consider as misspelled
 															// misspelled words which are in the main lexicon
-		Ignore						= (int)'i'				// Don't report as misspelled
+		Ignore						= 'i'					// Don't report as misspelled
 	}
 }
