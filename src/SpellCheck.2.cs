@@ -215,8 +215,7 @@ namespace QuasaVan.Spell
 
 		public int CloseSession()
 		{
-			short ret = Ssce.SSCE_CloseSession(sid);
-			return ret;
+			return Ssce.SSCE_CloseSession(sid);
 		}
 
 		public int CompressLexAbort()
@@ -321,18 +320,16 @@ namespace QuasaVan.Spell
 		public int GetBlockInfo(int blkId, out int textLen, out int blkSize, out int curpos, out int wordCount)
 		{
 			textLen = 0; blkSize = 0; curpos = 0; wordCount = 0;
-			int result = Ssce.SSCE_GetBlockInfo(sid, (short)blkId, ref textLen, ref blkSize, ref curpos, ref wordCount);
-
-			return result;
+			return Ssce.SSCE_GetBlockInfo(sid, (short)blkId, ref textLen, ref blkSize, ref curpos, ref wordCount);
 		}
 
 		public int GetBlockWord(int blkId, out string word)
 		{
-			StringBuilder delBfr = new StringBuilder(81);
+			StringBuilder wordBfr = new StringBuilder(81);
 
-			int result = Ssce.SSCE_GetBlockWord(sid, (short)blkId, delBfr, 81);
+			int result = Ssce.SSCE_GetBlockWord(sid, (short)blkId, wordBfr, 81);
 
-			word = delBfr.ToString();
+			word = wordBfr.ToString();
 
 			return result;
 		}
@@ -346,9 +343,7 @@ namespace QuasaVan.Spell
 		{
 			lexBfr = new byte[lexBfrSize];
 
-			int result = Ssce.SSCE_GetLex(sid, (short)lexId, lexBfr, lexBfrSize);
-
-			return result;
+			return Ssce.SSCE_GetLex(sid, (short)lexId, lexBfr, lexBfrSize);
 		}
 
 		/// <summary>
@@ -604,13 +599,12 @@ namespace QuasaVan.Spell
 			// Get suggestions
 			string[]	suggestions = null;
 			int			count = suggestCount;
-			string		word = errWord;
 			int			depth = -1;
 			int[]		scores = null;
 
 			// A negative engine result skips the dialog entirely, and the word is treated as
 			// ignored.
-			if (Suggest(word, depth, out suggestions, out scores, ref count) < 0) return false;
+			if (Suggest(errWord, depth, out suggestions, out scores, ref count) < 0) return false;
 
 			// If no suggestions, make substitute word the suggestion
 			if (suggestions == null || suggestions.Length == 0)
